@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace studentPortal.Controllers
+{
+    using Models;
+    public class GroupController : Controller
+    {
+        private IAccount ac;
+        public GroupController(IAccount ac1)
+        {
+            ac = ac1;
+        }
+        // GET: Group
+        public ActionResult Index()
+        {
+            return View();
+        }
+        public ActionResult Group(String id)
+        {
+            Database1Entities1 db = new Database1Entities1();
+            int id1 = Int32.Parse(id);
+            group g = db.groups.Where(x => x.groupId == id1).First();
+            List<group> groups = db.groups.ToList();
+            List<post> posts = db.posts.Where(y => y.groupId == id1).ToList();
+            ViewBag.x = posts;
+            ViewBag.z = groups;
+            return View("Group", g);
+        }
+        public ActionResult CreateGroup()
+        {
+             return View("CreateGroup");
+        }
+        public ActionResult SaveGroup(group obj)
+        {
+            Database1Entities1 db = new Database1Entities1();
+            String owner = Session["username"].ToString();
+            group g = new group();
+            g.owner = owner;
+            g.noOfPost = 0;
+            g.groupName = obj.groupName;
+            g.desc = obj.desc;
+            g.creationTime = DateTime.Now.ToString();
+            db.groups.Add(g);
+            db.SaveChanges();
+            int id = db.groups.Where(x => x.groupName.Equals(obj.groupName)).First().groupId;
+            return Redirect("../Group/Group?id="+id);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Web;
+
+namespace studentPortal.Models
+{
+   public interface IAccount
+    {
+        user getUserFromPwd(string username, string pwd);
+
+        void SaveLogin(user u);
+        user getUser(String u);
+        educationAndexperience getEducation(String s);
+  }
+}
