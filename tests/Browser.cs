@@ -1,0 +1,62 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using Npgsql;
+
+namespace studentPortal.Tests
+{
+    // A browser on the site as start.sh starts it: it keeps its cookies and follows redirects.
+    public class Browser
+    {
+        public const string Picture = "picture.png";
+        private readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() })
+        {
+            BaseAddress = new Uri("http://127.0.0.1:8080/")
+        };
+
+        public static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        public string Get(string url)
+        {
+            return client.GetStringAsync(url).Result;
+        }
+
+        // Posts a multipart form; a field named "file" is sent as a file of that name's value.
+        // Answers the address that the browser lands on.
+        public string Post(string url, params string[] namesAndValues)
+        {
+            var form = new MultipartFormDataContent();
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                if (namesAndValues[i] == "file")
+                    form.Add(new ByteArrayContent(new byte[] { 137, 80, 78, 71 }), "file", namesAndValues[i + 1]);
+                else
+                    form.Add(new StringContent(namesAndValues[i + 1]), namesAndValues[i]);
+            }
+            var response = client.PostAsync(url, form).Result;
+            response.EnsureSuccessStatusCode();
+            return response.RequestMessage.RequestUri.PathAndQuery;
+        }
+
+        // Signs a new user up, with a picture, and in; answers the username.
+        public string SignUp()
+        {
+            string username = Unique("user");
+            Post("Account/validateSignup", "username", username, "pwd", "secret", "fname", "Ada", "file", Picture);
+            Get("Account/validateSignin?u=" + username + "&p=secret");
+            return username;
+        }
+
+        public static object Sql(string sql)
+        {
+            using (var connection = new NpgsqlConnection("Host=127.0.0.1;Database=studentportal;Username=studentportal;Password=studentportal"))
+            {
+                connection.Open();
+                return new NpgsqlCommand(sql, connection).ExecuteScalar();
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Xunit;
+
+namespace studentPortal.Tests
+{
+    public class HomeTests
+    {
+        [Fact]
+        public void HomeAndAboutListTheGroupsInTheDatabase()
+        {
+            string name = Browser.Unique("group");
+            int id = (int)Browser.Sql("INSERT INTO \"group\" (\"groupName\", owner, \"noOfPost\") VALUES ('" + name + "', 'nobody', 0) RETURNING \"groupId\"");
+            var browser = new Browser();
+            Assert.Contains("<a href=\"/Group/Group?id=" + id + "\">" + name + "</a>", browser.Get(""));
+            Assert.Contains(name, browser.Get("Home/About"));
+        }
+    }
+}
