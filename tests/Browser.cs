@@ -19,13 +19,15 @@ namespace studentPortal.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
+        // Where the last request landed, after redirects.
+        public string Address;
+
         public string Get(string url)
         {
-            return client.GetStringAsync(url).Result;
+            return Read(client.GetAsync(url).Result);
         }
 
         // Posts a multipart form; a field named "file" is sent as a file of that name's value.
-        // Answers the address that the browser lands on.
         public string Post(string url, params string[] namesAndValues)
         {
             var form = new MultipartFormDataContent();
@@ -36,9 +38,14 @@ namespace studentPortal.Tests
                 else
                     form.Add(new StringContent(namesAndValues[i + 1]), namesAndValues[i]);
             }
-            var response = client.PostAsync(url, form).Result;
+            return Read(client.PostAsync(url, form).Result);
+        }
+
+        private string Read(HttpResponseMessage response)
+        {
             response.EnsureSuccessStatusCode();
-            return response.RequestMessage.RequestUri.PathAndQuery;
+            Address = response.RequestMessage.RequestUri.PathAndQuery;
+            return response.Content.ReadAsStringAsync().Result;
         }
 
         // Signs a new user up, with a picture, and in; answers the username.
