@@ -46,7 +46,7 @@ namespace studentPortal.Controllers
             g.creationTime = DateTime.Now.ToString();
             db.groups.Add(g);
             db.SaveChanges();
-            int id = db.groups.Where(x => x.groupName.Equals(obj.groupName)).First().groupId;
+            int id = g.groupId;
             return Redirect("../Group/Group?id="+id);
         }
     }
