@@ -11,8 +11,8 @@ namespace studentPortal.Tests
             string username = Browser.Unique("user");
             browser.Post("Account/validateSignup", "username", username, "pwd", "secret", "email", "a@b.c", "file", Browser.Picture);
             Assert.Equal("/Account/signin", browser.Address);
-            Assert.Equal("Not Set", Browser.Sql("SELECT degree FROM \"educationAndexperience\" WHERE username = '" + username + "'"));
-            string path = (string)Browser.Sql("SELECT path FROM \"user\" WHERE username = '" + username + "'");
+            Assert.Equal("Not Set", Browser.Sql("SELECT degree FROM \"educationAndexperience\" WHERE username = @p0", username));
+            string path = (string)Browser.Sql("SELECT path FROM \"user\" WHERE username = @p0", username);
             Assert.Equal(4, browser.Get(path.Replace("../", "")).Length);
             Assert.Equal("true", browser.Get("Account/Availability?u=" + username));
             Assert.Equal("false", browser.Get("Account/Availability?u=" + username + "x"));

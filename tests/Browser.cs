@@ -57,12 +57,16 @@ namespace studentPortal.Tests
             return username;
         }
 
-        public static object Sql(string sql)
+        // Runs sql on the site's database with values as @p0, @p1, ...; answers the first column of the first row.
+        public static object Sql(string sql, params object[] values)
         {
             using (var connection = new NpgsqlConnection("Host=127.0.0.1;Database=studentportal;Username=studentportal;Password=studentportal"))
             {
                 connection.Open();
-                return new NpgsqlCommand(sql, connection).ExecuteScalar();
+                var command = new NpgsqlCommand(sql, connection);
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("p" + i, values[i]);
+                return command.ExecuteScalar();
             }
         }
     }

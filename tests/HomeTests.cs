@@ -8,7 +8,7 @@ namespace studentPortal.Tests
         public void HomeAndAboutListTheGroupsInTheDatabase()
         {
             string name = Browser.Unique("group");
-            int id = (int)Browser.Sql("INSERT INTO \"group\" (\"groupName\", owner, \"noOfPost\") VALUES ('" + name + "', 'nobody', 0) RETURNING \"groupId\"");
+            int id = (int)Browser.Sql("INSERT INTO \"group\" (\"groupName\", owner, \"noOfPost\") VALUES (@p0, 'nobody', 0) RETURNING \"groupId\"", name);
             var browser = new Browser();
             Assert.Contains("<a href=\"/Group/Group?id=" + id + "\">" + name + "</a>", browser.Get(""));
             Assert.Contains(name, browser.Get("Home/About"));

@@ -20,7 +20,7 @@ namespace studentPortal.Tests
 
         private long Count(string table, string column, string id)
         {
-            return (long)Browser.Sql("SELECT count(*) FROM \"" + table + "\" WHERE \"" + column + "\" = " + id);
+            return (long)Browser.Sql("SELECT count(*) FROM \"" + table + "\" WHERE \"" + column + "\" = @p0", int.Parse(id));
         }
 
         [Fact]
