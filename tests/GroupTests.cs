@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace studentPortal.Tests
@@ -17,6 +18,9 @@ namespace studentPortal.Tests
             Assert.Contains("Waves and optics", page);
             Assert.Contains(">" + name + "</a>", browser.Get("User/ProfilePage"));
             Assert.Contains("A second group of that name", browser.Post("Group/SaveGroup", "groupName", name, "desc", "A second group of that name"));
+            var visitor = new Browser();
+            visitor.Post("Group/SaveGroup", "groupName", name, "desc", "");
+            Assert.Equal("/Account/signin", visitor.Address);
         }
 
         [Fact]
@@ -26,16 +30,15 @@ namespace studentPortal.Tests
             browser.SignUp();
             browser.Post("Group/SaveGroup", "groupName", Browser.Unique("group"), "desc", "");
             string id = browser.Address.Substring("/Group/Group?id=".Length);
-            string image = Browser.Unique("image") + ".png", document = Browser.Unique("notes") + ".pdf";
+            browser.Post("User/createPost", "groupId", id, "type", "document", "text", "", "file", "run.aspx");
             browser.Post("User/createPost", "groupId", id, "type", "text", "text", "Hello group");
-            browser.Post("User/createPost", "groupId", id, "type", "image", "text", "A picture", "file", image);
-            string page = browser.Post("User/createPost", "groupId", id, "type", "document", "text", "", "file", document);
+            browser.Post("User/createPost", "groupId", id, "type", "image", "text", "A picture", "file", Browser.Picture);
+            string page = browser.Post("User/createPost", "groupId", id, "type", "document", "text", "", "file", "notes.pdf");
             Assert.Equal("/Group/Group?id=" + id, browser.Address);
             Assert.Contains("; 3 posts", page);
             Assert.Contains("<p>Hello group</p>", page);
-            Assert.Contains("<img src=\"../Images/" + image + "\"", page);
-            Assert.Contains("<a href=\"../Documents/" + document + "\">", page);
-            Assert.Equal(4, browser.Get("Images/" + image).Length);
+            Assert.Matches("<a href=\"../Documents/\\w{32}\\.pdf\">", page);
+            Assert.Equal(4, browser.Get(Regex.Match(page, "<img src=\"../(Images/\\w{32}\\.png)\"").Groups[1].Value).Length);
         }
     }
 }

@@ -23,6 +23,14 @@ namespace studentPortal.Tests
             return (long)Browser.Sql("SELECT count(*) FROM \"" + table + "\" WHERE \"" + column + "\" = @p0", int.Parse(id));
         }
 
+        // Another signed-in user, who owns neither the post, its comments nor its group.
+        private static Browser Stranger()
+        {
+            var stranger = new Browser();
+            stranger.SignUp();
+            return stranger;
+        }
+
         [Fact]
         public void LikeTakeBackAndDislikeAPost()
         {
@@ -45,6 +53,7 @@ namespace studentPortal.Tests
             Assert.Contains("<b>" + username + "</b> Nice post", page);
             Assert.Contains("<div data-state=\"1\">", page);
 
+            Assert.Equal("false", Stranger().Get("User/deleteComment?pid=" + pid + "&cId=" + cid));
             Assert.Equal("true", browser.Get("User/deleteComment?pid=" + pid + "&cId=" + cid));
             Assert.DoesNotContain("Nice post", browser.Get("User/post?pid=" + pid));
             Assert.Equal(0, Count("like", "cId", cid));
@@ -58,6 +67,7 @@ namespace studentPortal.Tests
             string cid = Regex.Match(browser.Get("User/post?pid=" + pid), "commentLikes\\?cid=(\\d+)").Groups[1].Value;
             browser.Get("User/commentLikes?cid=" + cid + "&op=pe");
 
+            Assert.Equal("false", Stranger().Get("User/deletePost?pid=" + pid));
             Assert.Equal("true", browser.Get("User/deletePost?pid=" + pid));
             Assert.Equal(0, Count("post", "postId", pid) + Count("like", "pId", pid) + Count("comment", "postId", pid) + Count("like", "cId", cid));
             Assert.Contains("; 0 posts", browser.Get("Group/Group?id=" + groupId));

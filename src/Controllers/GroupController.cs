@@ -37,6 +37,8 @@ namespace studentPortal.Controllers
         public ActionResult SaveGroup(group obj)
         {
             Database1Entities1 db = new Database1Entities1();
+            if (Session["username"] == null)
+                return Redirect("../Account/signin");
             String owner = Session["username"].ToString();
             group g = new group();
             g.owner = owner;

@@ -59,7 +59,9 @@ namespace studentPortal.Controllers
                 Database1Entities1 f = new Database1Entities1();
                 user p = f.users.First(x => x.username.Equals(username));
                 var file = Request.Files[0];
-                string path = "../Images/" + Path.GetFileName(file.FileName);
+                if (!MimeMapping.GetMimeMapping(file.FileName).StartsWith("image/", StringComparison.OrdinalIgnoreCase))
+                    return Redirect("../User/ProfilePage");
+                string path = "../Images/" + Guid.NewGuid().ToString("N") + Path.GetExtension(file.FileName);
                 file.SaveAs(Server.MapPath(path));
                 p.path = path;
                 f.SaveChanges();
@@ -74,6 +76,7 @@ namespace studentPortal.Controllers
 
 
         //update profile
+        [HttpPost]
         public JsonResult UpdateProfile(string f,string n)
         {
 
@@ -225,28 +228,37 @@ namespace studentPortal.Controllers
             Database1Entities1 f = new Database1Entities1();
             group g = f.groups.First(x => x.groupId == p.groupId);
             g.noOfPost += 1;
+            if (Session["username"] == null)
+                return Redirect("../Account/signin");
             string username = Session["username"].ToString();
             p.owner = username;
             p.time = (DateTime.Now).ToString();
-            
+
+            //an attachment must be of its post's type, so no page or file that the server runs is stored
+            if (!p.type.Equals("text"))
+            {
+                string mime = MimeMapping.GetMimeMapping(Request.Files[0].FileName);
+                if (!(p.type.Equals("document") ? new[] { "application/pdf", "application/msword", "application/vnd.", "text/plain" }.Any(mime.StartsWith) : mime.StartsWith(p.type + "/")))
+                    return Redirect("../Group/Group?id=" + p.groupId);
+            }
             if (p.type.Equals("image"))
             {
                 var file = Request.Files[0];
-                string path = "../Images/" + Path.GetFileName(file.FileName);
+                string path = "../Images/" + Guid.NewGuid().ToString("N") + Path.GetExtension(file.FileName);
                 file.SaveAs(Server.MapPath(path));
                 p.path = path;
             }
             else if (p.type.Equals("video"))
             {
                 var file = Request.Files[0];
-                string path = "../Videos/" + Path.GetFileName(file.FileName);
+                string path = "../Videos/" + Guid.NewGuid().ToString("N") + Path.GetExtension(file.FileName);
                 file.SaveAs(Server.MapPath(path));
                 p.path = path;
             }
             else if (p.type.Equals("document"))
             {
                 var file = Request.Files[0];
-                    string path = "../Documents/" + Path.GetFileName(file.FileName);
+                    string path = "../Documents/" + Guid.NewGuid().ToString("N") + Path.GetExtension(file.FileName);
                     file.SaveAs(Server.MapPath(path));
                     p.path = path;
                 
@@ -398,6 +410,8 @@ namespace studentPortal.Controllers
             comment c = new comment();
             Database1Entities1 f = new Database1Entities1();
             int pId = Int32.Parse(pid);
+            if (Session["username"] == null)
+                return Json(false, JsonRequestBehavior.AllowGet);
              string id=Session["username"].ToString();
             c.username =id;
             c.postId = pId;
@@ -427,6 +441,12 @@ namespace studentPortal.Controllers
                 Database1Entities1 f = new Database1Entities1();
                 int cid = Int32.Parse(cId);
                 comment c = f.comments.First(x => x.cId == cid);
+
+                //only its author or the owner of the post's group deletes a comment
+                string id = Session["username"].ToString();
+                int groupId = f.posts.First(x => x.postId == c.postId).groupId;
+                if (!id.Equals(c.username) && !id.Equals(f.groups.First(x => x.groupId == groupId).owner))
+                    return Json(false, JsonRequestBehavior.AllowGet);
 
                 //deleting all likes of comment
                 List<like> li = f.likes.Where(x => x.cId == cid).ToList();
@@ -606,6 +626,11 @@ namespace studentPortal.Controllers
                 //decrimeting no of post in group 
 
                 group g = f.groups.First(x => x.groupId == p.groupId);
+
+                //only its owner or the group's owner deletes a post
+                string id = Session["username"].ToString();
+                if (!id.Equals(p.owner) && !id.Equals(g.owner))
+                    return Json(false, JsonRequestBehavior.AllowGet);
                 g.noOfPost -= 1;
 
 
