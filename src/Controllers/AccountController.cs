@@ -64,7 +64,7 @@ namespace studentPortal.Controllers
                 }
                 return Json(false, JsonRequestBehavior.AllowGet);
             }
-            catch
+            catch (InvalidOperationException)
             {
                 return Json(false, JsonRequestBehavior.AllowGet);
             }

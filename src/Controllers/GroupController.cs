@@ -22,8 +22,10 @@ namespace studentPortal.Controllers
         public ActionResult Group(String id)
         {
             Database1Entities1 db = new Database1Entities1();
-            int id1 = Int32.Parse(id);
-            group g = db.groups.Where(x => x.groupId == id1).First();
+            int id1;
+            group g = Int32.TryParse(id, out id1) ? db.groups.Where(x => x.groupId == id1).FirstOrDefault() : null;
+            if (g == null)
+                return HttpNotFound();
             List<group> groups = db.groups.ToList();
             List<post> posts = db.posts.Where(y => y.groupId == id1).ToList();
             ViewBag.x = posts;

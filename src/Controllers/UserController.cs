@@ -216,7 +216,9 @@ namespace studentPortal.Controllers
             }
             catch
             { 
-                post p = f.posts.First(x => x.postId == postId);
+                post p = f.posts.FirstOrDefault(x => x.postId == postId);
+                if (p == null)
+                    return HttpNotFound();
                 return View(p);
             }
             
@@ -286,6 +288,8 @@ namespace studentPortal.Controllers
                     string o=op;
                     if (o.Equals("pe"))
                     {
+                        if (f.likes.FirstOrDefault(x => x.pId == pId && x.username.Equals(username)) != null)
+                            return Json(-1, JsonRequestBehavior.AllowGet);
                         p.like += 1;
                         like l = new like();
                         l.cId = null;
@@ -298,7 +302,7 @@ namespace studentPortal.Controllers
                     else
                     {
                         p.like -= 1;
-                        like l = f.likes.First(x => x.pId == pId&&x.username.Equals(username));
+                        like l = f.likes.First(x => x.pId == pId&&x.username.Equals(username)&&x.status == 1);
                         f.likes.Attach(l);
                         f.likes.Remove(l);
                     }
@@ -340,6 +344,8 @@ namespace studentPortal.Controllers
                     string o = op;
                     if (o.Equals("pe"))
                     {
+                        if (f.likes.FirstOrDefault(x => x.pId == pId && x.username.Equals(id)) != null)
+                            return Json(-1, JsonRequestBehavior.AllowGet);
                         p.dislike += 1;
                         like l = new like();
                         l.cId = null;
@@ -353,7 +359,7 @@ namespace studentPortal.Controllers
                     else
                     {
                         p.dislike -= 1;
-                        like l = f.likes.First(x => x.pId == pId && x.username.Equals(id));
+                        like l = f.likes.First(x => x.pId == pId && x.username.Equals(id) && x.status == 0);
                         f.likes.Attach(l);
                         f.likes.Remove(l);
                     }
@@ -489,6 +495,8 @@ namespace studentPortal.Controllers
                     string o = op;
                     if (o.Equals("pe"))
                     {
+                        if (f.likes.FirstOrDefault(x => x.cId == cId && x.username.Equals(id)) != null)
+                            return Json(-1, JsonRequestBehavior.AllowGet);
                         c.like += 1;
                         like l = new like();
                         l.cId = cId;
@@ -501,7 +509,7 @@ namespace studentPortal.Controllers
                     else
                     {
                         c.like -= 1;
-                        like l = f.likes.First(x => x.cId == cId && x.username.Equals(id));
+                        like l = f.likes.First(x => x.cId == cId && x.username.Equals(id) && x.status == 1);
                         f.likes.Attach(l);
                         f.likes.Remove(l);
                     }
@@ -542,6 +550,8 @@ namespace studentPortal.Controllers
                     string o = op;
                     if (o.Equals("pe"))
                     {
+                        if (f.likes.FirstOrDefault(x => x.cId == cId && x.username.Equals(id)) != null)
+                            return Json(-1, JsonRequestBehavior.AllowGet);
                         c.unlike += 1;
                         like l = new like();
                         l.cId = cId;
@@ -554,7 +564,7 @@ namespace studentPortal.Controllers
                     else
                     {
                         c.unlike -= 1;
-                        like l = f.likes.First(x => x.cId == cId && x.username.Equals(id));
+                        like l = f.likes.First(x => x.cId == cId && x.username.Equals(id) && x.status == 0);
                         f.likes.Attach(l);
                         f.likes.Remove(l);
                     }
