@@ -35,8 +35,7 @@ namespace studentPortal.Controllers
             if (Session["username"]!=null)
             {
                 
-                string u=Session["username"].ToString();
-                string un = u;
+                string un = Session["username"].ToString();
                 user p = ac.getUser(un);
                 educationAndexperience des = ac.getEducation(un);
                 List<group> groups = f.groups.ToList();
@@ -184,8 +183,8 @@ namespace studentPortal.Controllers
                 List<group> z = f.groups.ToList();
                 for (int i = 0; i < c.Count;i++ )
                 {
-                    string uuu=c[i].username.ToString();
-                    us = f.users.First(x => x.username.Equals(uuu));
+                    string commenter = c[i].username;
+                    us = f.users.First(x => x.username.Equals(commenter));
                     if (!u.Contains(us))
                         u.Add(us);
 
@@ -234,7 +233,7 @@ namespace studentPortal.Controllers
                 return Redirect("../Account/signin");
             string username = Session["username"].ToString();
             p.owner = username;
-            p.time = (DateTime.Now).ToString();
+            p.time = DateTime.Now.ToString();
 
             //an attachment must be of its post's type, so no page or file that the server runs is stored
             if (!p.type.Equals("text"))
@@ -285,8 +284,7 @@ namespace studentPortal.Controllers
                 post p = f.posts.First(x => x.postId == pId);
                 if (p!=null)
                 {
-                    string o=op;
-                    if (o.Equals("pe"))
+                    if (op.Equals("pe"))
                     {
                         if (f.likes.FirstOrDefault(x => x.pId == pId && x.username.Equals(username)) != null)
                             return Json(-1, JsonRequestBehavior.AllowGet);
@@ -341,8 +339,7 @@ namespace studentPortal.Controllers
                 post p = f.posts.First(x => x.postId == pId);
                 if (p != null)
                 {
-                    string o = op;
-                    if (o.Equals("pe"))
+                    if (op.Equals("pe"))
                     {
                         if (f.likes.FirstOrDefault(x => x.pId == pId && x.username.Equals(id)) != null)
                             return Json(-1, JsonRequestBehavior.AllowGet);
@@ -393,9 +390,9 @@ namespace studentPortal.Controllers
             try
             {
                 Database1Entities1 f = new Database1Entities1();
-                int Id = Int32.Parse(id);
-                string Uid = Session["username"].ToString();
-                  like l = f.likes.First(x => x.pId == Id && x.username.Equals(Uid));
+                int pId = Int32.Parse(id);
+                string username = Session["username"].ToString();
+                  like l = f.likes.First(x => x.pId == pId && x.username.Equals(username));
                 if (l != null)
                 {
                     return Json(l.status, JsonRequestBehavior.AllowGet);
@@ -492,8 +489,7 @@ namespace studentPortal.Controllers
                 comment c = f.comments.First(x => x.cId == cId);
                 if (c != null)
                 {
-                    string o = op;
-                    if (o.Equals("pe"))
+                    if (op.Equals("pe"))
                     {
                         if (f.likes.FirstOrDefault(x => x.cId == cId && x.username.Equals(id)) != null)
                             return Json(-1, JsonRequestBehavior.AllowGet);
@@ -547,8 +543,7 @@ namespace studentPortal.Controllers
                 comment c = f.comments.First(x => x.cId == cId);
                 if (c != null)
                 {
-                    string o = op;
-                    if (o.Equals("pe"))
+                    if (op.Equals("pe"))
                     {
                         if (f.likes.FirstOrDefault(x => x.cId == cId && x.username.Equals(id)) != null)
                             return Json(-1, JsonRequestBehavior.AllowGet);
