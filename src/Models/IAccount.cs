@@ -8,7 +8,7 @@ namespace studentPortal.Models
         user getUserFromPwd(string username, string pwd);
 
         void SaveLogin(user u);
-        user getUser(String u);
-        educationAndexperience getEducation(String s);
+        user getUser(String username);
+        educationAndexperience getEducation(String username);
   }
 }

@@ -29,18 +29,18 @@ namespace studentPortal.Models
             }
         }
 
-        public user getUser(String u)
+        public user getUser(String username)
         {
             using (var context = new Database1Entities1())
             {
-                return context.users.First(x => x.username.Equals(u));
+                return context.users.First(x => x.username.Equals(username));
             }
         }
-        public educationAndexperience getEducation(String s)
+        public educationAndexperience getEducation(String username)
         {
             using (var context = new Database1Entities1())
             {
-                return context.educationAndexperiences.First(x => x.username.Equals(s));
+                return context.educationAndexperiences.First(x => x.username.Equals(username));
             }
         }
     }
