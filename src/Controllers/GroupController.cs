@@ -22,12 +22,12 @@ namespace studentPortal.Controllers
         public ActionResult Group(String id)
         {
             Database1Entities1 db = new Database1Entities1();
-            int id1;
-            group g = Int32.TryParse(id, out id1) ? db.groups.Where(x => x.groupId == id1).FirstOrDefault() : null;
+            int groupId;
+            group g = Int32.TryParse(id, out groupId) ? db.groups.Where(x => x.groupId == groupId).FirstOrDefault() : null;
             if (g == null)
                 return HttpNotFound();
             List<group> groups = db.groups.ToList();
-            List<post> posts = db.posts.Where(y => y.groupId == id1).ToList();
+            List<post> posts = db.posts.Where(y => y.groupId == groupId).ToList();
             ViewBag.x = posts;
             ViewBag.z = groups;
             return View("Group", g);
@@ -50,8 +50,7 @@ namespace studentPortal.Controllers
             g.creationTime = DateTime.Now.ToString();
             db.groups.Add(g);
             db.SaveChanges();
-            int id = g.groupId;
-            return Redirect("../Group/Group?id="+id);
+            return Redirect("../Group/Group?id="+g.groupId);
         }
     }
 }
